@@ -19,6 +19,8 @@ public enum GameEvent {
     NewHighScore,
     HighScoreChanged,
     GameOvered,
+    PopUpShowed,
+    PopUpHided,
 }
 
 /// <summary>

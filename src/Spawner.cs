@@ -64,9 +64,9 @@ public class Spawner : MonoBehaviour {
                 // DOKill and resetting scale first stop pulses from stacking when spawns come
                 // quickly.
                 yield return StartCoroutine(currentWave.Spawn(
-                    startPosition: startPosition,
-                    path: path.wps.ToArray(),
-                    onSpawned: (newItemScript) => {
+                    position: startPosition,
+                    itemPath: path.wps.ToArray(),
+                    onAMovableItemAdded: (newItemScript) => {
                         // Announce the new movable item
                         eventDispatcher.TriggerEvent(
                             gameEvent: GameEvent.AMovableItemAdded,
