@@ -78,6 +78,10 @@ public class Spawner : MonoBehaviour {
                     }));
                 // waiting for turn when no item is left
                 yield return new WaitUntil(() => SingletonBehaviour<GameManager>.Instance.GetTheFirstMovableItem() == null);
+                // A game over empties the list too; it must not deal the next wave onto the hidden board.
+                if (!isSpawning) {
+                    break;
+                }
 
                 // Next wave
                 currentWaveIndex++;

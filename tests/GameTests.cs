@@ -58,4 +58,135 @@ public class GameTests
         Play.Run("wait 0.6");
         Assert.Equal(0f, fade.color.a);
     }
+
+    [Fact]
+    public void WavesSpawnOnThePathAndFollowEachOtherThenTheLastRepeats()
+    {
+        Play.ToMainGame();
+        Play.Run("wait 1.5");
+        var first = Play.Manager.GetTheFirstMovableItem().transform;
+        Assert.InRange(first.position.x, -5.1f, -4.5f);
+        Play.Run("wait 1");
+        Assert.InRange(first.position.x, -3.5f, -1f);
+
+        var waves = new List<GameWave>();
+        var candies = new Dictionary<MovableItem, GameWave>();
+        for (int step = 0; step < 900 && waves.Count(wave => wave is SpecialWaveII) < 10; step++)
+        {
+            var wave = Play.Manager.CurrentWave;
+            foreach (var candy in Game.Live<MovableItem>().Where(candy => !candies.ContainsKey(candy)))
+            {
+                candies[candy] = wave;
+                waves.Add(wave);
+            }
+            var faces = Play.Faces();
+            if (faces.All(face => face != ".."))
+            {
+                Assert.Equal(25, faces.Distinct().Count());
+                Assert.All(faces.Select(int.Parse), face => Assert.InRange(face, wave.fromSprite, wave.toSprite));
+            }
+            if (!Play.TapFirst())
+            {
+                Play.Run("wait 0.1");
+            }
+        }
+
+        Assert.False(Play.Manager.GameOver);
+        Assert.Equal(new[] { 0, 5, 10, 15 }, waves.Distinct().Select(wave => wave.fromSprite));
+        Assert.Equal(new[] { 5, 8, 4 }, waves.GroupBy(wave => wave).Take(3).Select(group => group.Count()));
+        foreach (var pair in candies)
+        {
+            Assert.InRange(int.Parse(pair.Key.ItemType), pair.Value.fromSprite, pair.Value.toSprite);
+        }
+        string[] Types(GameWave wave) { return candies.Where(pair => pair.Value == wave).Select(pair => pair.Key.ItemType).ToArray(); }
+        Assert.Single(Types(waves.OfType<SpecialWave>().First()).Distinct());
+        var pairs = Types(waves.OfType<SpecialWaveII>().First());
+        Assert.Equal(pairs.Where((type, i) => i % 2 == 0), pairs.Where((type, i) => i % 2 == 1));
+    }
+
+    [Fact]
+    public void TapOnTheMatchingCardFliesTheCandyAwayForAPoint()
+    {
+        Play.ToMainGame();
+        Play.Run("wait 1.5");
+        var candy = Play.Manager.GetTheFirstMovableItem();
+
+        Assert.True(Play.TapFirst());
+
+        Assert.True(candy.IsDestroy);
+        Assert.Null(Play.Manager.GetTheFirstMovableItem());
+        Assert.All(Game.Live<Item>(), card => Assert.False(card.CanTouch()));
+        Assert.Equal("0", Play.Text("Score"));
+        Play.Run("wait 0.7");
+        Assert.True(candy == null);
+        Assert.Equal("1", Play.Text("Score"));
+        Assert.Equal("1", Play.Text("HighScore"));
+        Assert.Equal(1, PlayerPrefs.GetInt("HighScore"));
+    }
+
+    [Fact]
+    public void TapIsIgnoredWhileTheBoardFlipsAndScoresNothingWithoutAMatch()
+    {
+        Play.ToMainGame();
+        Play.Run("wait 3");
+        var second = Game.Live<MovableItem>()[1];
+        Assert.True(Play.TapFirst());
+        var card = Game.Live<Item>().First(c => c.ItemType == second.ItemType);
+
+        Play.Run("tap " + card.X + " " + card.Y);
+
+        Assert.False(second.IsDestroy);
+        Play.Run("wait 0.4");
+        var types = Game.Live<MovableItem>().Select(candy => candy.ItemType).ToList();
+        var unmatched = Game.Live<Item>().First(c => !types.Contains(c.ItemType));
+        Play.Run("tap " + unmatched.X + " " + unmatched.Y, "wait 0.7");
+        Assert.False(second.IsDestroy);
+        Assert.Equal("1", Play.Text("Score"));
+    }
+
+    [Fact]
+    public void HintPointsAtTheFirstCandysCardUntilThreeAreRemoved()
+    {
+        Play.ToMainGame();
+        Play.Run("wait 1.5");
+        var hint = Game.Screen().Split('\n').Single(line => line.StartsWith("hint: card ")).Split(' ');
+        var pointed = Game.Live<Item>().Single(card => card.X == int.Parse(hint[2]) && card.Y == int.Parse(hint[3]));
+        Assert.Equal(Play.Manager.GetTheFirstMovableItem().ItemType, Game.Face(pointed).Trim());
+
+        Play.TapFirst();
+        Assert.DoesNotContain("hint:", Game.Screen());
+        for (int removed = 1; removed < 3; )
+        {
+            removed += Play.TapFirst() ? 1 : 0;
+            Play.Run("wait 0.1");
+        }
+        Play.Run("wait 3");
+        Assert.NotNull(Play.Manager.GetTheFirstMovableItem());
+        Assert.DoesNotContain("hint:", Game.Screen());
+
+        Play.Run("wait 20", "click PlayAgain", "wait 1.6");
+        Assert.Contains("hint: card ", Game.Screen());
+    }
+
+    [Fact]
+    public void CandyAtTheDestroyerEndsTheGame()
+    {
+        Play.ToMainGame();
+        Play.Run("wait 1.5");
+        Play.TapFirst();
+
+        var printed = Play.Run("wait 14");
+
+        Assert.Contains("sound: game_over_sound", printed);
+        Assert.True(Play.Manager.GameOver);
+        Assert.Contains("panels: GameOverPanel", Game.Screen());
+        Assert.Equal("1", Play.Text("GameOverScore"));
+        Assert.Equal("1", Play.Text("HighScore"));
+        Assert.DoesNotContain(Game.Live<MovableItem>(), candy => !candy.IsDestroy);
+        Assert.All(Play.Faces(), face => Assert.Equal("..", face));
+        var later = Play.Run("wait 5", "tap 2 2", "wait 1");
+        Assert.DoesNotContain("sound:", later);
+        Assert.Empty(Game.Live<MovableItem>());
+        Assert.All(Play.Faces(), face => Assert.Equal("..", face));
+    }
 }
