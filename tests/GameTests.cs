@@ -189,4 +189,97 @@ public class GameTests
         Assert.Empty(Game.Live<MovableItem>());
         Assert.All(Play.Faces(), face => Assert.Equal("..", face));
     }
+
+    [Fact]
+    public void GameOverPanelSharesRatesPlaysAgainAndGoesToTheMenu()
+    {
+        Play.ToMainGame();
+        Play.Run("wait 1.5");
+        Play.TapFirst();
+        Play.Run("wait 14");
+
+        Assert.Contains("EXTRA_TEXT, I just got 1 scores", Play.Run("click ShareScore"));
+        Assert.Contains("open url: market://details?id=", Play.Run("click RateGame"));
+        Play.Run("click PlayAgain", "wait 0.4");
+        Assert.DoesNotContain("panels:", Game.Screen());
+        Assert.Equal("0", Play.Text("Score"));
+        Assert.Equal(0, Play.Manager.CurrentWave.fromSprite);
+        Assert.All(Play.Faces().Select(int.Parse), face => Assert.InRange(face, 0, 24));
+
+        Play.Run("wait 14");
+        var closed = Play.Run("click Menu");
+        Assert.Contains("ad: banner YOUR_BANNER_AD_UNIT_ID (SmartBanner, Bottom) destroyed", closed);
+        Assert.Contains("ad: interstitial YOUR_INTERSTITIAL_AD_UNIT_ID destroyed", closed);
+        Assert.Equal(MyConstants.MENU_SCENE, RootScript.CurrentScene);
+
+        Play.Run("click Play", "wait 1.6");
+        Play.TapFirst();
+        Play.Run("wait 0.7");
+        Assert.Equal("1", Play.Text("Score"));
+    }
+
+    [Fact]
+    public void EscapeShowsTheExitPanelAndPausesTheGame()
+    {
+        Play.Start();
+        Play.Run("key escape");
+        Assert.DoesNotContain("panels:", Game.Screen());
+
+        Play.Run("click Start", "wait 0.1", "click Play", "key escape");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("panels: ExitPanel", Game.Screen());
+        var fade = Game.Live<Fader>().Single().GetComponentInChildren<Image>().color.a;
+        Play.Run("wait 2");
+        Assert.Equal(fade, Game.Live<Fader>().Single().GetComponentInChildren<Image>().color.a);
+        Assert.Empty(Game.Live<MovableItem>());
+
+        Play.Run("key escape", "wait 2");
+        Assert.Equal(1f, Time.timeScale);
+        var candy = Play.Manager.GetTheFirstMovableItem();
+        Play.Run("key escape");
+        var position = candy.transform.position;
+        Play.Run("wait 1");
+        Assert.Equal(position.x, candy.transform.position.x);
+        Play.TapFirst();
+        Assert.False(candy.IsDestroy);
+
+        Play.Run("click ExitToMenu");
+        Assert.Equal(MyConstants.MENU_SCENE, RootScript.CurrentScene);
+        Assert.Equal(1f, Time.timeScale);
+        Play.Run("key escape", "click ExitToMenu");
+        Assert.Equal(MyConstants.MENU_SCENE, RootScript.CurrentScene);
+        Assert.DoesNotContain("panels:", Game.Screen());
+        Assert.Contains("quit", Play.Run("key escape", "click Exit"));
+    }
+
+    [Fact]
+    public void RatingPanelShowsOnceTheHighScoreReachesTheThreshold()
+    {
+        Play.Start();
+        PlayerPrefs.SetInt("HighScore", 25);
+        Play.Run("click Start", "wait 0.1", "click Play", "wait 0.1");
+
+        Assert.Contains("panels: RatingPanel", Game.Screen());
+        Assert.Equal(30, PlayerPrefs.GetInt("PopUp"));
+        Assert.Contains("open url: market://details?id=", Play.Run("click RateNow"));
+        Play.Run("click CloseRating");
+        Assert.DoesNotContain("panels:", Game.Screen());
+
+        Play.Run("key escape", "click ExitToMenu", "click Play", "wait 0.1");
+        Assert.Equal(MyConstants.MAIN_SCENE, RootScript.CurrentScene);
+        Assert.DoesNotContain("panels:", Game.Screen());
+        Assert.Equal(30, PlayerPrefs.GetInt("PopUp"));
+    }
+
+    [Fact]
+    public void BannerAtStartInterstitialLoadsAtTheFirstGameOverAndShowsAtTheThird()
+    {
+        var printed = Play.ToMainGame() + Play.Run("wait 0.1");
+        Assert.Contains("ad: banner YOUR_BANNER_AD_UNIT_ID (SmartBanner, Bottom) loaded", printed);
+
+        Assert.Contains("ad: interstitial YOUR_INTERSTITIAL_AD_UNIT_ID loaded", Play.Run("wait 14"));
+        var second = Play.Run("click PlayAgain", "wait 14");
+        Assert.DoesNotContain("ad: interstitial", second);
+        Assert.Contains("ad: interstitial YOUR_INTERSTITIAL_AD_UNIT_ID shown", Play.Run("click PlayAgain", "wait 14"));
+    }
 }
