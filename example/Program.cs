@@ -30,7 +30,7 @@ public static class Program
 
 public static class Game
 {
-    public const string Usage = "commands: wait S | tap R C | click NAME | key escape";
+    const string Usage = "commands: wait S | tap R C | click NAME | key escape";
 
     public static void Start()
     {

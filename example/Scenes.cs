@@ -11,8 +11,6 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    public const float CameraSize = 10.5f;
-
     public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
     {
         { MyConstants.SPLASH_SCENE, SplashScreen },
@@ -153,7 +151,8 @@ public static class Scenes
         var camera = Make("Main Camera");
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0f, 0f, -10f);
-        camera.AddComponent<Camera>().orthographicSize = CameraSize;
+        // Wide enough for the five columns of cards.
+        camera.AddComponent<Camera>().orthographicSize = 10.5f;
         return camera;
     }
 

@@ -78,7 +78,8 @@ public class Spawner : MonoBehaviour {
                     }));
                 // waiting for turn when no item is left
                 yield return new WaitUntil(() => SingletonBehaviour<GameManager>.Instance.GetTheFirstMovableItem() == null);
-                // A game over empties the list too; it must not deal the next wave onto the hidden board.
+                // A game over empties the list too; the next wave must not be dealt onto the
+                // hidden board.
                 if (!isSpawning) {
                     break;
                 }

@@ -83,7 +83,7 @@ namespace UnityEngine
             World.objects.Add(this);
         }
 
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
@@ -100,7 +100,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(Type componentType)
+        internal Component AddComponent(Type componentType)
         {
             var component = (Component)Activator.CreateInstance(componentType, true);
             component.owner = this;
