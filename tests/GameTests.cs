@@ -155,11 +155,13 @@ public class GameTests
 
         Play.TapFirst();
         Assert.DoesNotContain("hint:", Game.Screen());
-        for (int removed = 1; removed < 3; )
+        int removed = 1;
+        for (int step = 0; step < 100 && removed < 3; step++)
         {
             removed += Play.TapFirst() ? 1 : 0;
             Play.Run("wait 0.1");
         }
+        Assert.Equal(3, removed);
         Play.Run("wait 3");
         Assert.NotNull(Play.Manager.GetTheFirstMovableItem());
         Assert.DoesNotContain("hint:", Game.Screen());
