@@ -53,6 +53,10 @@ public class AdsManager : MonoBehaviour {
     }
 
     void RequestInterstitialAd(string adUnitId) {
+        // Destroy the previous one before it is replaced.
+        if (interstitial != null) {
+            interstitial.Destroy();
+        }
         // Initialize an InterstitialAd.
          interstitial = new InterstitialAd(adUnitId);
         // Create an empty ad request.
