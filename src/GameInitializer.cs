@@ -30,14 +30,14 @@ public class GameInitializer : MonoBehaviour
     gameManager.AddComponent<ResourceManager>().Assign(itemSprites);
     gameManager.AddComponent<AdsManager>();
 
-    var cnvyr = Instantiate(conveyorPrefab);
-    cnvyr.transform.SetParent(gameManager.transform);
+    var conveyor = Instantiate(conveyorPrefab);
+    conveyor.transform.SetParent(gameManager.transform);
 
     var boardInitializer = Instantiate(boardPrefab);
     boardInitializer.transform.SetParent(gameManager.transform);
 
-    var itemInitializer = Instantiate(tutorialPrefab);
-    itemInitializer.transform.SetParent(gameManager.transform);
+    var tutorial = Instantiate(tutorialPrefab);
+    tutorial.transform.SetParent(gameManager.transform);
 
     Destroy(gameObject);
   }
