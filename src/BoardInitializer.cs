@@ -63,20 +63,20 @@ public class BoardInitializer : MonoBehaviour
         itemSpriteRenderer.sortingOrder = 1;
 
         // Create Item Background
-        var backJewel = new GameObject("Item Background");
+        var itemBackground = new GameObject("Item Background");
 
         // Sprite Renderer
-        var backJewelSpriteRenderer = backJewel.AddComponent<SpriteRenderer>();
-        backJewelSpriteRenderer.sprite = itemBackgroundSprite;
-        backJewelSpriteRenderer.enabled = true;
+        var itemBackgroundSpriteRenderer = itemBackground.AddComponent<SpriteRenderer>();
+        itemBackgroundSpriteRenderer.sprite = itemBackgroundSprite;
+        itemBackgroundSpriteRenderer.enabled = true;
         // Both renderers share the "Item" layer, and the picture at order 1 draws over the
         // background at order 0.
-        backJewelSpriteRenderer.sortingLayerName = "Item";
-        backJewelSpriteRenderer.sortingOrder = 0;
+        itemBackgroundSpriteRenderer.sortingLayerName = "Item";
+        itemBackgroundSpriteRenderer.sortingOrder = 0;
 
         // The background is parented with worldPositionStays false so it sits at the card's local
         // origin and flips with it.
-        backJewel.transform.SetParent(newItem.transform, false);
+        itemBackground.transform.SetParent(newItem.transform, false);
 
         // Assign Item
         var item = newItem.AddComponent<Item>();
