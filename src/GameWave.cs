@@ -34,7 +34,7 @@ public class GameWave : ScriptableObject
         yield break;
       }
 
-      var newItem = Instantiate(itemPrefab, position, Quaternion.identity) as GameObject;
+      var newItem = Instantiate(itemPrefab, position, Quaternion.identity);
       newItem.transform.SetParent(container);
 
       var newItemScript = newItem.GetComponent<MovableItem>();

@@ -22,7 +22,7 @@ public class SpecialWave : GameWave
         yield break;
       }
 
-      var newItem = Instantiate(itemPrefab, position, Quaternion.identity) as GameObject;
+      var newItem = Instantiate(itemPrefab, position, Quaternion.identity);
       newItem.transform.SetParent(container);
 
       var newItemScript = newItem.GetComponent<MovableItem>();

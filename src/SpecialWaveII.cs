@@ -27,7 +27,7 @@ public class SpecialWaveII : GameWave
       // the game ends.
       for (int i = 0; i < itemCount; i++)
       {
-        var newItem = Instantiate(itemPrefab, position, Quaternion.identity) as GameObject;
+        var newItem = Instantiate(itemPrefab, position, Quaternion.identity);
         newItem.transform.SetParent(container);
 
         var newItemScript = newItem.GetComponent<MovableItem>();
