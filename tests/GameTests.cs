@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jobs, from the example's scenes as the player runs them.</summary>
+/// <summary>The game, played through the example's scenes as the player runs them.</summary>
 public class GameTests
 {
     [Fact]

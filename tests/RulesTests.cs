@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The rules the jobs rest on: the event bus, the storage and the type check.</summary>
+/// <summary>The rules the game rests on: the event bus, the storage and the type check.</summary>
 public class RulesTests
 {
     static EventDispatcher NewDispatcher()
